@@ -66,15 +66,15 @@ namespace Host
 
 		public static void LoadScene(string name)
 		{
-			foreach (GameObject go in objects.ToArray())
-			{
-				if (!go.kept && go.transform.parent is null) Destroy(go);
-			}
 			Action build;
 			if (!scenes.TryGetValue(name, out build))
 			{
 				Log("Scene '" + name + "' is not there");
 				return;
+			}
+			foreach (GameObject go in objects.ToArray())
+			{
+				if (!go.kept && go.transform.parent is null) Destroy(go);
 			}
 			SceneName = name;
 			Build(() => { build(); return 0; });
