@@ -8,13 +8,7 @@ namespace UnityEngine
 {
 	public class LocalUser
 	{
-		public bool authenticated { get; private set; }
-
-		public void Authenticate(Action<bool> callback)
-		{
-			authenticated = Social.activated;
-			callback(authenticated);
-		}
+		public void Authenticate(Action<bool> callback) { callback(Social.activated); }
 	}
 
 	public static class Social

@@ -11,21 +11,14 @@ namespace Soomla.Store
 
 	public class PurchaseWithMarket : PurchaseType
 	{
-		public string ProductId;
-		public double Price;
-
-		public PurchaseWithMarket(string productId, double price) { ProductId = productId; Price = price; }
+		public PurchaseWithMarket(string productId, double price) { }
 	}
 
 	public class PurchasableVirtualItem
 	{
-		public string Name, Description, ItemId;
-		public PurchaseType PurchaseType;
+		public string ItemId;
 
-		public PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType)
-		{
-			Name = name; Description = description; ItemId = itemId; PurchaseType = purchaseType;
-		}
+		public PurchasableVirtualItem(string name, string description, string itemId, PurchaseType purchaseType) { ItemId = itemId; }
 
 		public string ID { get { return ItemId; } }
 	}
@@ -50,10 +43,7 @@ namespace Soomla.Store
 
 	public class VirtualCategory
 	{
-		public string Name;
-		public List<string> GoodItemIds;
-
-		public VirtualCategory(string name, List<string> goodItemIds) { Name = name; GoodItemIds = goodItemIds; }
+		public VirtualCategory(string name, List<string> goodItemIds) { }
 	}
 
 	public class VirtualCurrency { }
