@@ -35,7 +35,13 @@ public static class Scenes
 			menu._selectionImage.sprite = Resources.Load<Sprite>("Images/SelectionMenu/Game01");
 			return menu.gameObject;
 		});
-		manager._shopMenu = Engine.Prefab("ShopMenu", () => Fill<ShopMenu>("ShopMenu", "_popupMessage").gameObject);
+		manager._shopMenu = Engine.Prefab("ShopMenu", () =>
+		{
+			ShopMenu menu = Fill<ShopMenu>("ShopMenu", "_popupMessage");
+			// The prefab's texts show the first item, which the shop starts on.
+			menu.OnItem1ButtonPressed();
+			return menu.gameObject;
+		});
 		manager._debugPanel = Engine.Prefab("DebugPanel", () => Fill<DebugPanel>("DebugPanel").gameObject);
 	}
 

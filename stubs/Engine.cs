@@ -29,7 +29,7 @@ namespace Host
 		internal static readonly List<string> labels = new List<string>();
 
 		public static string SceneName { get; private set; }
-		public static bool QuitRequested { get; internal set; }
+		public static bool QuitRequested { get; set; }
 		public static float Time { get; private set; }
 
 		/// <summary>The data folder: $GAME_DATA_DIR, or ./data under the working directory.</summary>

@@ -1,5 +1,5 @@
 // Stand-in for the Heyzap ads SDK (an ad service that is not rebuilt here): a rewarded video is
-// loaded by Fetch and used up by Show; an interstitial shows and hides at once.
+// loaded by Fetch on the next frame and used up by Show; an interstitial shows and hides at once.
 using System;
 
 namespace Heyzap
@@ -36,10 +36,14 @@ namespace Heyzap
 
 		public static bool IsAvailable() { return loaded; }
 
+		/// <summary>The ad loads at the start of the next frame.</summary>
 		public static void Fetch()
 		{
-			loaded = true;
-			listener("available", null);
+			Host.Engine.Later(() =>
+			{
+				loaded = true;
+				listener("available", null);
+			});
 		}
 
 		public static void Show()

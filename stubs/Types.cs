@@ -28,6 +28,8 @@ namespace UnityEngine
 
 		public static Color white { get { return new Color(1f, 1f, 1f, 1f); } }
 		public static Color black { get { return new Color(0f, 0f, 0f, 1f); } }
+
+		public override string ToString() { return FormattableString.Invariant($"RGBA({r}, {g}, {b}, {a})"); }
 	}
 
 	public struct Color32
@@ -113,12 +115,12 @@ namespace UnityEngine
 		public GUIStyle label = new GUIStyle();
 	}
 
-	/// <summary>Labels drawn in OnGUI are kept for the screen print.</summary>
+	/// <summary>Labels drawn in OnGUI are kept for the screen print, with their colour.</summary>
 	public static class GUI
 	{
 		public static GUISkin skin = new GUISkin();
 		public static Color contentColor = Color.white;
 
-		public static void Label(Rect position, string text) { Engine.labels.Add(text); }
+		public static void Label(Rect position, string text) { Engine.labels.Add(text + " " + contentColor); }
 	}
 }

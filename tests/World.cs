@@ -25,6 +25,38 @@ static class World
 		Engine.Frame();
 	}
 
+	/// <summary>The Menu scene on its main menu.</summary>
+	public static void MainMenu()
+	{
+		Game._menuScreen = MenuManager.MenuScreen.MAINMENU;
+		Open("Menu");
+	}
+
+	/// <summary>A tap on a button, then a frame, as the start does.</summary>
+	public static void Tap(string handler)
+	{
+		Assert.True(Engine.Tap(handler), "No button " + handler);
+		Engine.Frame();
+	}
+
+	/// <summary>The progress saved on disk, read back by a new SaveManager.</summary>
+	public static SaveManager Saved()
+	{
+		SaveManager saved = new GameObject("SaveManagerUnderTest").AddComponent<SaveManager>();
+		UnityEngine.Object.Destroy(saved.gameObject);
+		return saved;
+	}
+
+	public static string Text(string name)
+	{
+		return Find(name).GetComponent<UnityEngine.UI.Text>().text;
+	}
+
+	public static string Sprite(string name)
+	{
+		return Find(name).GetComponent<UnityEngine.UI.Image>().sprite.name;
+	}
+
 	/// <summary>The active object with that name, or null.</summary>
 	public static GameObject Find(string name)
 	{
