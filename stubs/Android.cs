@@ -15,7 +15,7 @@ namespace UnityEngine
 		public AndroidJavaObject(string className, params object[] args)
 		{
 			this.className = className;
-			if (className == "java.io.File") fields["path"] = args[0];
+			if (args.Length > 0) fields["path"] = args[0];
 		}
 
 		public T Get<T>(string fieldName) { return (T)fields[fieldName]; }

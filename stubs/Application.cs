@@ -26,11 +26,11 @@ namespace UnityEngine
 			Engine.QuitRequested = true;
 		}
 
-		/// <summary>A renderer is not rebuilt: the screenshot is a blank PNG.</summary>
+		/// <summary>A renderer is not rebuilt: the screenshot is a blank PNG, written once the frame is drawn.</summary>
 		public static void CaptureScreenshot(string filename)
 		{
-			File.WriteAllBytes(Path.Combine(persistentDataPath, filename), Convert.FromBase64String(
-				"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg=="));
+			Engine.Later(() => File.WriteAllBytes(Path.Combine(persistentDataPath, filename), Convert.FromBase64String(
+				"iVBORw0KGgoAAAANSUhEUgAAAAEAAAABCAYAAAAfFcSJAAAADUlEQVR42mNkYPhfDwAChwGA60e6kgAAAABJRU5ErkJggg==")));
 		}
 	}
 

@@ -1,5 +1,6 @@
 // Stand-in for the Heyzap ads SDK (an ad service that is not rebuilt here): a rewarded video is
-// loaded by Fetch on the next frame and used up by Show; an interstitial shows and hides at once.
+// loaded by Fetch on the next frame and used up by Show; an interstitial shows and
+// is closed on the next frame.
 using System;
 
 namespace Heyzap
@@ -20,10 +21,11 @@ namespace Heyzap
 
 		public static void SetDisplayListener(Action<string, string> displayListener) { listener = displayListener; }
 
+		/// <summary>The ad shows, and is closed on the next frame.</summary>
 		public static void Show()
 		{
 			listener("show", null);
-			listener("hide", null);
+			Host.Engine.Later(() => listener("hide", null));
 		}
 	}
 

@@ -7,9 +7,9 @@ public class LaunchTests
 	[Fact]
 	public void MenuOpensOnTheMainMenuWithMusicRemindersAndTheAdsButton()
 	{
-		World.Open("Menu");
+		World.MainMenu();
 		Game._saveManager._adsRemoved = false;
-		World.Open("Menu");
+		World.MainMenu();
 
 		Assert.False(Game.Initialize());
 		foreach (string manager in new[] { "SoundManager", "SaveManager", "SocialManager", "AdsManager", "PaymentsManager" })
@@ -26,7 +26,7 @@ public class LaunchTests
 		Assert.Null(World.Find("OtherGamesButton"));
 
 		Game._saveManager._adsRemoved = true;
-		World.Open("Menu");
+		World.MainMenu();
 		Assert.NotNull(World.Find("OtherGamesButton"));
 		Assert.Null(World.Find("RemoveAdsButton"));
 		Assert.DoesNotContain(Host.Engine.TakeLog(), line => line.StartsWith("Exception"));

@@ -65,10 +65,9 @@ public class MenuTests
 		World.Tap("OnPanelLeftButtonPressed");
 		World.Tap("OnSelectButtonPressed");
 		Assert.Equal("Game01Tutorial", World.Sprite("TutorialImage"));
-		Engine.TakeLog();
 		World.Tap("OnTutorialButtonPressed");
 		Assert.True(Save._tutorialGame01);
-		Assert.Contains("Scene 'Game01' is not there", Engine.TakeLog());
+		Assert.Equal("Game01", Engine.SceneName);
 	}
 
 	[Fact]
