@@ -15,6 +15,7 @@ public static class Scenes
 	{
 		Engine.RegisterScene("Menu", Menu);
 		Engine.RegisterScene("Game01", Game01);
+		Engine.RegisterScene("Game02", Game02);
 	}
 
 	static void Menu()
@@ -58,6 +59,12 @@ public static class Scenes
 		manager._character._shadow = (RectTransform)Child(manager, "Shadow").transform;
 		manager._character._shadow.localScale = new Vector3(1.7f, 1.7f, 1.7f);
 		GameParts(manager, manager._characterImage);
+	}
+
+	static void Game02()
+	{
+		GameManager02 manager = Fill(New<GameManager02>("GameManager02"));
+		GameParts(manager, manager._character);
 	}
 
 	/// <summary>The parts that both games share: the game menu, the countdown and the flash.</summary>

@@ -345,9 +345,10 @@ public class GameManager02 : GameManager
     }
     protected override void GameOver ()
     {
-        // Weight is sent as the score, and the turn count goes to the taps board.
-        Game._socialManager.UpdateScoreLeaderboard(Game._saveManager._game02Weight);
-        Game._socialManager.UpdateTapsLeaderboard(_taps);
+        // The hula game's own pair of boards: its weight is sent as the score, and the turn count
+        // goes to its taps board.
+        Game._socialManager.UpdateScoreLeaderboard2(Game._saveManager._game02Weight);
+        Game._socialManager.UpdateTapsLeaderboard2(_taps);
         base.GameOver ();
     }
     /// <summary>

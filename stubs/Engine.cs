@@ -157,7 +157,7 @@ namespace Host
 			return lines;
 		}
 
-		/// <summary>The scene's name, each active object with its text or sprite (and a disabled button marked), and the GUI labels.</summary>
+		/// <summary>The scene's name, each active object with its text or sprite (else its place and scale, if moved; and a disabled button marked), and the GUI labels.</summary>
 		public static string Screen()
 		{
 			StringBuilder sb = new StringBuilder("== " + SceneName + " ==\n");
@@ -174,6 +174,12 @@ namespace Host
 			UnityEngine.UI.Image image = go.GetComponent<UnityEngine.UI.Image>();
 			if (text != null) sb.Append(": \"" + text.text.Replace("\n", "\n" + indent + "  ") + "\"");
 			else if (image != null) sb.Append(" [" + (image.sprite == null ? "none" : image.sprite.name) + "]");
+			else
+			{
+				Vector3 at = go.transform.localPosition, scale = go.transform.localScale;
+				if (at.x != 0 || at.y != 0) sb.Append(FormattableString.Invariant($" at ({at.x:0}, {at.y:0})"));
+				if (scale.x != 1) sb.Append(FormattableString.Invariant($" scale {scale.x:0.##}"));
+			}
 			UnityEngine.UI.Button button = go.GetComponent<UnityEngine.UI.Button>();
 			if (button != null && !button.interactable) sb.Append(" (disabled)");
 			sb.Append("\n");

@@ -10,25 +10,11 @@ public class Game01Tests
 {
 	static SaveManager Save { get { return Game._saveManager; } }
 
-	/// <summary>The jump-rope game, opened from the selection screen; its Start runs on the next frame.</summary>
 	static GameMenu Open(int weight = 400)
 	{
-		World.MainMenu();
-		Save._livesAmount = 30;
-		Save._tutorialGame01 = true;
+		GameMenu menu = World.OpenGame(1);
 		Save._game01Weight = weight;
-		Save._barAmount = 0;
-		Save._lastGame01WeightTime = Save._lastBarTime = Save._lastRefillTime = Utils.GetTime();
-		World.Tap("OnPlayButtonPressed");
-		World.Tap("OnSelectButtonPressed");
-		Assert.Equal("Game01", Engine.SceneName);
-		return Engine.Objects.Single(o => o.name == "GameMenu").GetComponent<GameMenu>();
-	}
-
-	static void Countdown()
-	{
-		Engine.Frame();
-		while (World.Find("GameCountdown") != null) Engine.Frame();
+		return menu;
 	}
 
 	/// <summary>The rope frame shown in front of the character, or -1 while it is behind.</summary>
@@ -47,15 +33,6 @@ public class Game01Tests
 		}
 		World.Tap("OnJumpButtonPressed");
 		Engine.Wait(0.2f);
-	}
-
-	static void Lose()
-	{
-		for (int i = 0; World.Find("GameOverMenu") == null; i++)
-		{
-			Assert.True(i < 400, "no game over");
-			Engine.Frame();
-		}
 	}
 
 	[Fact]
@@ -82,7 +59,7 @@ public class Game01Tests
 	{
 		Open(376);
 		Save._unlockedGame02 = false;
-		Countdown();
+		World.Countdown();
 		Engine.TakeLog();
 		for (int i = 0; i < 10; i++) Jump(15 + i % 5);
 		Assert.True(int.Parse(World.Sprite("BackRope").Substring(4)) >= 20);
@@ -103,7 +80,7 @@ public class Game01Tests
 	{
 		Open(371);
 		Save._lastGame01WeightTime = Utils.GetTime() - 25 * 3600;
-		Countdown();
+		World.Countdown();
 		Assert.Equal(373, Save._game01Weight);
 		Assert.Equal("04a", World.Sprite("CharacterImage"));
 		Save._game01Weight = 372;
@@ -118,11 +95,11 @@ public class Game01Tests
 		Save._barAmount = 3;
 		Save._lastBarTime = Utils.GetTime() - 2.5 * 86400;
 		Save._lastGame01WeightTime = Utils.GetTime() - 10 * 86400;
-		Countdown();
+		World.Countdown();
 		Assert.Equal((1, 399), (Save._barAmount, Save._game01Weight));
 		Assert.InRange(Utils.GetTime() - Save._lastBarTime, 0, 5);
 
-		Lose();
+		World.Lose();
 		Save._barAmount = 0;
 		Save._lastGame01WeightTime = Utils.GetTime() - 10 * 86400;
 		World.Tap("OnRetryButtonPressed");
@@ -133,7 +110,7 @@ public class Game01Tests
 	public void GameOverSpendsEnergySavesReportsFlashesThenShowsTheScreen()
 	{
 		GameMenu menu = Open(390);
-		Countdown();
+		World.Countdown();
 		Save._livesAmount = 1;
 		Save._totalTaps = 199;
 		Save._lastRefillTime = Utils.GetTime() - 49.5;
@@ -160,7 +137,7 @@ public class Game01Tests
 		for (int run = 1; run <= 10; run++)
 		{
 			if (run == 6) Save._adsRemoved = true;
-			Lose();
+			World.Lose();
 			Assert.Equal(run == 5, menu._lockScreen.activeSelf);
 			Assert.Equal(run == 5, Engine.TakeLog().Contains("Heyzap Interstitial: show"));
 			Engine.Frame();
@@ -176,10 +153,10 @@ public class Game01Tests
 	{
 		Open();
 		Save._candyAmount = 5;
-		Countdown();
+		World.Countdown();
 		World.Tap("OnItem1ButtonPressed");
 		Jump(16);
-		Lose();
+		World.Lose();
 		Save._livesAmount = 0;
 		Save._lastRefillTime = Utils.GetTime() - 250;
 		World.Tap("OnRetryButtonPressed");
@@ -188,7 +165,7 @@ public class Game01Tests
 		World.Tap("OnItem1ButtonPressed");
 		Assert.Equal(3, Save._candyAmount);
 
-		Lose();
+		World.Lose();
 		Save._livesAmount = 0;
 		Save._lastRefillTime = Utils.GetTime() - 29.5;
 		World.Tap("OnRetryButtonPressed");
@@ -200,7 +177,7 @@ public class Game01Tests
 	public void PauseStopsTheRopeAndContinueCountsDownAgain()
 	{
 		Open();
-		Countdown();
+		World.Countdown();
 		Engine.Wait(0.2f);
 		World.Tap("OnPauseButtonPressed");
 		int rope = Rope();
@@ -211,7 +188,7 @@ public class Game01Tests
 		World.Tap("OnContinueButtonPressed");
 		Assert.Equal(("3", 0), (World.Text("GameCountdown"), Rope()));
 		Assert.Null(World.Find("PauseMenu"));
-		Countdown();
+		World.Countdown();
 		Engine.Pause(true);
 		Assert.NotNull(World.Find("PauseMenu"));
 		Assert.Null(World.Find("GameCountdown"));
@@ -232,7 +209,7 @@ public class Game01Tests
 		World.Tap("OnItem1ButtonPressed");
 		Assert.Equal(5, Save._candyAmount);
 
-		Countdown();
+		World.Countdown();
 		int frames = 0;
 		for (; World.Text("TapsText") != "Lost"; frames++) Engine.Frame();
 		Assert.InRange(frames, 36, 38);
@@ -247,7 +224,7 @@ public class Game01Tests
 	{
 		Open(151);
 		Save._spinachAmount = 2;
-		Countdown();
+		World.Countdown();
 		World.Tap("OnItem2ButtonPressed");
 		World.Tap("OnItem2ButtonPressed");
 		Assert.Equal("1", World.Text("Item2AmountText"));
@@ -261,9 +238,9 @@ public class Game01Tests
 	public void WatchInTheGamesEnergyPanelGivesFiveEnergyShownOnItsLabel()
 	{
 		Open();
-		Countdown();
+		World.Countdown();
 		Save._livesAmount = 1;
-		Lose();
+		World.Lose();
 		World.Tap("OnRetryButtonPressed");
 		Assert.NotNull(World.Find("EnergyMenu"));
 		Engine.Tap("OnWatchButtonPressed");
@@ -280,8 +257,8 @@ public class Game01Tests
 	public void ShareTakesAScreenshotThenOpensTheChooserAndTheLinksCarryTheScore()
 	{
 		Open(390);
-		Countdown();
-		Lose();
+		World.Countdown();
+		World.Lose();
 		Engine.TakeLog();
 		World.Tap("OnShareButtonPressed");
 		Assert.NotNull(World.Find("ShareMenu"));
@@ -316,8 +293,8 @@ public class Game01Tests
 	public void BackClosesThePopupThenTheEnergyPanelThenRetriesOnTheGameOverScreen()
 	{
 		GameMenu menu = Open();
-		Countdown();
-		Lose();
+		World.Countdown();
+		World.Lose();
 		menu._popupMessage.SetActive(true);
 		menu._energyMenu.SetActive(true);
 		Engine.Back();

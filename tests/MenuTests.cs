@@ -78,13 +78,13 @@ public class MenuTests
 		Save._tutorialGame02 = true;
 		Save._livesAmount = 30;
 		World.Tap("OnPlayButtonPressed");
-		World.Tap("OnPanelRightButtonPressed");
-		Assert.Equal("Game02", World.Sprite("SelectionImage"));
-		Engine.TakeLog();
-		World.Tap("OnSelectButtonPressed");
-		Assert.Contains("Scene 'Game02' is not there", Engine.TakeLog());
 		World.Tap("OnBackButtonPressed");
 		Assert.NotNull(World.Find("MainMenu"));
+		World.Tap("OnPlayButtonPressed");
+		World.Tap("OnPanelRightButtonPressed");
+		Assert.Equal("Game02", World.Sprite("SelectionImage"));
+		World.Tap("OnSelectButtonPressed");
+		Assert.Equal("Game02", Engine.SceneName);
 	}
 
 	[Fact]

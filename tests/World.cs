@@ -39,6 +39,39 @@ static class World
 		Engine.Frame();
 	}
 
+	/// <summary>Game01 or Game02, opened from the selection screen with energy, unlocked and learnt; its Start runs on the next frame.</summary>
+	public static GameMenu OpenGame(int game)
+	{
+		MainMenu();
+		SaveManager save = Game._saveManager;
+		save._livesAmount = 30;
+		save._barAmount = 0;
+		save._tutorialGame01 = save._unlockedGame02 = save._tutorialGame02 = true;
+		save._lastGame01WeightTime = save._lastBarTime = save._lastRefillTime = Utils.GetTime();
+		Tap("OnPlayButtonPressed");
+		Tap(game == 1 ? "OnPanelLeftButtonPressed" : "OnPanelRightButtonPressed");
+		Tap("OnSelectButtonPressed");
+		Assert.Equal("Game0" + game, Engine.SceneName);
+		return Engine.Objects.Single(o => o.name == "GameMenu").GetComponent<GameMenu>();
+	}
+
+	/// <summary>Frames until the countdown is over.</summary>
+	public static void Countdown()
+	{
+		Engine.Frame();
+		while (Find("GameCountdown") != null) Engine.Frame();
+	}
+
+	/// <summary>Frames until the game-over screen shows.</summary>
+	public static void Lose()
+	{
+		for (int i = 0; Find("GameOverMenu") == null; i++)
+		{
+			Assert.True(i < 400, "no game over");
+			Engine.Frame();
+		}
+	}
+
 	/// <summary>The progress saved on disk, read back by a new SaveManager.</summary>
 	public static SaveManager Saved()
 	{
