@@ -41,7 +41,7 @@ public class SaveManagerTests
 		Assert.Single(lines);
 		Assert.Equal(14, System.Text.Json.JsonDocument.Parse(lines[0]).RootElement.EnumerateObject().Count());
 
-		SaveManager read = new GameObject("SaveManagerUnderTest").AddComponent<SaveManager>();
+		SaveManager read = World.Saved();
 		Assert.Equal((7, 3, 4, 2, 371, 299, 612), (read._livesAmount, read._candyAmount, read._spinachAmount, read._barAmount, read._game01Weight, read._game02Weight, read._totalTaps));
 		Assert.True(read._tutorialGame01 && read._unlockedGame02 && read._tutorialGame02 && read._adsRemoved);
 		Assert.Equal((1000.5, 2000.25, 3000.125), (read._lastRefillTime, read._lastGame01WeightTime, read._lastBarTime));
