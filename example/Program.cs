@@ -6,8 +6,8 @@ using System.Globalization;
 using System.Linq;
 using Host;
 
-Scenes.ShowFPS = args.Contains("--fps");
 Scenes.Register();
+Scenes.MakeFPSCounter(args.Contains("--fps"));
 Engine.LoadScene("Menu");
 Engine.Frame();
 Print();

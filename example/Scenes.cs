@@ -8,8 +8,11 @@ using UnityEngine.UI;
 
 public static class Scenes
 {
-	/// <summary>The FPS counter's showFPS, switched on by the start's --fps option.</summary>
-	public static bool ShowFPS;
+	/// <summary>The one FPS counter, made by the start before it first opens Menu; it lives on across scenes.</summary>
+	public static void MakeFPSCounter(bool showFPS)
+	{
+		new GameObject("FPSCounter").AddComponent<FPSCounter>().showFPS = showFPS;
+	}
 
 	public static void Register()
 	{
@@ -21,7 +24,6 @@ public static class Scenes
 	static void Menu()
 	{
 		GameObject canvas = new GameObject("Canvas");
-		new GameObject("FPSCounter").AddComponent<FPSCounter>().showFPS = ShowFPS;
 		MenuManager manager = new GameObject("MenuManager").AddComponent<MenuManager>();
 		manager._canvas = (RectTransform)canvas.transform;
 		manager._mainMenu = Engine.Prefab("MainMenu", () =>

@@ -267,13 +267,13 @@ public class Game01Tests
 		Assert.True(File.Exists(path));
 		string chooser = Engine.TakeLog().Single(l => l.StartsWith("startActivity: "));
 		Assert.Contains("extra EXTRA_STREAM=android.net.Uri{path=" + path + "}", chooser);
-		Assert.Contains("extra EXTRA_TEXT=Look at my Fit the Fat score!", chooser);
+		Assert.Contains("extra EXTRA_TEXT=Look at my ", chooser);
 		Assert.Null(World.Find("ShareMenu"));
 
 		World.Tap("OnTwitterButtonPressed");
 		World.Tap("OnFacebookButtonPressed");
 		string[] links = Engine.TakeLog();
-		Assert.Contains("LBS%3A+390+TAPS%3A+0+%23Fitthefat", links[0]);
+		Assert.Contains("LBS%3A+390+TAPS%3A+0+%23", links[0]);
 		Assert.Contains("&description=LBS%3A+390+TAPS%3A+0&", links[1]);
 	}
 

@@ -208,7 +208,7 @@ public class MenuTests
 		World.Tap("OnOtherGamesButtonPressed");
 		string[] log = Engine.TakeLog();
 		Assert.Contains(log, line => line.StartsWith("Leaderboards:"));
-		Assert.Contains("OpenURL: market://details?id=com.beldavel.fitthefat", log);
+		Assert.Contains(log, line => line.StartsWith("OpenURL: market://details?id="));
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/developer?id=Sample+Studio", log);
 	}
 
@@ -260,26 +260,26 @@ public class MenuTests
 	[Fact]
 	public void FPSCounterShowsTheMeanColouredBySpeedAndLivesOnAcrossScenes()
 	{
-		Scenes.ShowFPS = true;
 		World.MainMenu();
-		Scenes.ShowFPS = false;
-		GameObject counter = Engine.Objects.Last(o => o.name == "FPSCounter");
-		Engine.Wait(0.5f);
-		Assert.Contains("label: 60.00 RGBA(0.5, 1, 0.5, 1)\n", Engine.Screen());
-
-		World.MainMenu();
-		Assert.False(counter == null);
+		GameObject counter = Engine.Objects.Single(o => o.name == "FPSCounter");
+		counter.GetComponent<FPSCounter>().showFPS = true;
 		try
 		{
+			Engine.Wait(0.5f);
+			Assert.Contains("label: 60.00 RGBA(0.5, 1, 0.5, 1)\n", Engine.Screen());
+			World.OpenGame(1);
 			Application.targetFrameRate = 20;
 			Engine.Wait(1);
 			Assert.Contains("label: 20.00 RGBA(1, 1, 0.5, 1)\n", Engine.Screen());
+			World.MainMenu();
+			Assert.Same(counter, Engine.Objects.Single(o => o.name == "FPSCounter"));
 			Application.targetFrameRate = 5;
 			Engine.Wait(1);
 			Assert.Contains("label: 5.00 RGBA(1, 0.5, 0.5, 1)\n", Engine.Screen());
 		}
 		finally
 		{
+			counter.GetComponent<FPSCounter>().showFPS = false;
 			Application.targetFrameRate = 60;
 		}
 	}

@@ -17,6 +17,7 @@ static class World
 	{
 		Environment.SetEnvironmentVariable("GAME_DATA_DIR", Data);
 		Scenes.Register();
+		Scenes.MakeFPSCounter(false);
 	}
 
 	public static void Open(string scene)
