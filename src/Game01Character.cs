@@ -73,7 +73,7 @@ public class Game01Character : MonoBehaviour {
 			// Carries leftover time into the next phase so a long frame does not stretch the jump.
 			_actionTime = _actionTime - 0.04f;
 
-			if(_actionTime >= 0.8f)
+			if(_actionTime >= 0.08f)
 			{
 				_characterState = CharacterState.JUMPDOWN;
 
@@ -153,9 +153,9 @@ public class Game01Character : MonoBehaviour {
 			return;
 		}
 
-		// Starts the fall part way by height: at -40 this gives 0.04 + 0 = 0.04, so the fall ends
-		// at once; the formula never goes below 0.04.
-		_actionTime = 0.04f + Mathf.Clamp(0.04f * (-260 - _characterPosition.y) / 220, 0.0f, 0.04f);
+		// Starts the fall part way by height: at -40 this gives 0.04 - 0.04 = 0, the whole fall;
+		// on the ground it gives 0.04, so the fall ends at once.
+		_actionTime = 0.04f + Mathf.Clamp(0.04f * (-260 - _characterPosition.y) / 220, -0.04f, 0.0f);
 
 		_characterState = CharacterState.JUMPDOWN;
 	}

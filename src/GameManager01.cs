@@ -324,9 +324,13 @@ public class GameManager01 : GameManager {
 
 		int initialState = Mathf.Clamp(33-(Mathf.RoundToInt((Game._saveManager._game01Weight - 150f) / 7.8125f)), 1, 32);
 		
-		// Loads the pair directly so ChangeState promotes the right sprites on the first call.
-		_nextIdleSprite = Resources.Load<Sprite>("Images/Game01Character/" + initialState.ToString("00") + "a");
-		_nextJumpSprite = Resources.Load<Sprite>("Images/Game01Character/" + initialState.ToString("00") + "b");
+		// Loads the pair directly so ChangeState promotes the right sprites; an unchanged state
+		// keeps its preloaded next pair.
+		if(initialState != _state)
+		{
+			_nextIdleSprite = Resources.Load<Sprite>("Images/Game01Character/" + initialState.ToString("00") + "a");
+			_nextJumpSprite = Resources.Load<Sprite>("Images/Game01Character/" + initialState.ToString("00") + "b");
+		}
 		ChangeState(initialState);
 		
 	}

@@ -76,20 +76,20 @@ public class GameMenu : MonoBehaviour
 			}
 			else if (_gameOverMenu.activeSelf == true)
 			{
-				// Back on game over retries only when no share or lock screen covers it; otherwise
-				// it toggles pause.
+				// Back on game over retries only when no share or lock screen covers it; in play,
+				// below, it toggles pause.
 				if (_shareMenu.activeSelf == false && _lockScreen.activeSelf == false)
 				{
 					OnRetryButtonPressed();
 				}
-				else if (_pauseMenu.activeSelf == true)
-				{
-					OnContinueButtonPressed();
-				}
-				else
-				{
-					OnPauseButtonPressed();
-				}
+			}
+			else if (_pauseMenu.activeSelf == true)
+			{
+				OnContinueButtonPressed();
+			}
+			else
+			{
+				OnPauseButtonPressed();
 			}
 		}
 	}

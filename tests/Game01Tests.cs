@@ -86,6 +86,13 @@ public class Game01Tests
 		Save._game01Weight = 372;
 		Jump(16);
 		Assert.Equal("05a", World.Sprite("CharacterImage"));
+
+		World.Lose();
+		World.Tap("OnRetryButtonPressed");
+		World.Countdown();
+		Save._game01Weight = 364;
+		Jump(16);
+		Assert.Equal("06a", World.Sprite("CharacterImage"));
 	}
 
 	[Fact]
@@ -290,10 +297,15 @@ public class Game01Tests
 	}
 
 	[Fact]
-	public void BackClosesThePopupThenTheEnergyPanelThenRetriesOnTheGameOverScreen()
+	public void BackTogglesPauseInPlayThenClosesThePopupThenTheEnergyPanelThenRetriesOnTheGameOverScreen()
 	{
 		GameMenu menu = Open();
 		World.Countdown();
+		Engine.Back();
+		Assert.NotNull(World.Find("PauseMenu"));
+		Engine.Back();
+		Assert.Equal("3", World.Text("GameCountdown"));
+		Assert.Null(World.Find("PauseMenu"));
 		World.Lose();
 		menu._popupMessage.SetActive(true);
 		menu._energyMenu.SetActive(true);
