@@ -48,7 +48,7 @@ public class GameManager01 : GameManager {
 
 		// Height over width; 16:9 portrait gives about 1.78, so taller screens get the 16:9
 		// background.
-		float aspect = (float)((float)Screen.height / (float)Screen.width);
+		float aspect = (float)Screen.height / (float)Screen.width;
 		if(aspect >= 1.7f) _background.sprite = Resources.Load<Sprite>("Images/Background/Game01Background16-9");
 
 		_ropeSizeDeltaList = new Vector2[_ropeSpriteList.Length];
@@ -109,7 +109,7 @@ public class GameManager01 : GameManager {
 			_jumpSprite = _nextJumpSprite;
 			_characterImage.sprite = _idleSprite; // Force show current idle sprite
 
-			newState = Mathf.Clamp(((newState + 1) / 1), 1, 32);
+			newState = Mathf.Clamp(newState + 1, 1, 32);
 
 			_nextIdleSprite = Resources.Load<Sprite>("Images/Game01Character/" + newState.ToString("00") + "a"); // Preload next idle sprite
 			_nextJumpSprite = Resources.Load<Sprite>("Images/Game01Character/" + newState.ToString("00") + "b"); // Preload next jump sprite
@@ -135,7 +135,7 @@ public class GameManager01 : GameManager {
 			_jumpSprite = _nextJumpSprite;
 			_characterImage.sprite = _idleSprite; // Force show current idle sprite
 			
-			StartCoroutine(LoadNextSprite(Mathf.Clamp(((newState + 1) / 1), 1, 32))); // Async preload next sprite
+			StartCoroutine(LoadNextSprite(Mathf.Clamp(newState + 1, 1, 32))); // Async preload next sprite
 
 		}
 		else

@@ -60,7 +60,7 @@ public class GameManager02 : GameManager
         // The look index falls as weight falls. 400 lbs gives 33-round(280/8.75)=33-32=1, and 300
         // lbs gives 33-21=12. The clamp keeps it in 1..32, even at the 120 floor where the raw
         // value is 33.
-        int newState=Mathf.Clamp(33-(int)Mathf.RoundToInt((Game._saveManager._game02Weight-120)/8.75f),1,32);
+        int newState=Mathf.Clamp(33-Mathf.RoundToInt((Game._saveManager._game02Weight-120)/8.75f),1,32);
         // The first set is loaded into the next fields because ChangeState promotes next to
         // current. Suffix b is idle, a is left and c is right.
         _nextIdleSprite=Resources.Load<Sprite>("Images/Game02Character/"+newState.ToString("00")+"b");
@@ -265,7 +265,7 @@ public class GameManager02 : GameManager
     private void ReturnToIdle()
     {
         // Not clamped here; ChangeStateAsync clamps.
-        int newState=33-(int)Mathf.RoundToInt((Game._saveManager._game02Weight-120)/8.75f);
+        int newState=33-Mathf.RoundToInt((Game._saveManager._game02Weight-120)/8.75f);
         ChangeStateAsync(newState);
         _turning=false;
     }

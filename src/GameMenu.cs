@@ -201,7 +201,7 @@ public class GameMenu : MonoBehaviour
 		// the old file is deleted first so a stale image cannot end the wait.
 		while (System.IO.File.Exists(path) == false)
 		{
-			yield return null;;
+			yield return null;
 		}
 		
 		// One more frame before sharing, after the file appears.

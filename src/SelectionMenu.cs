@@ -87,7 +87,7 @@ public class SelectionMenu : Menu
 			else
 			{
 				// Also replaces the selection image with the tutorial image.
-				_tutorialImage.sprite = _selectionImage.sprite = Resources.Load<Sprite>("Images/SelectionMenu/Game" + _selected.ToString("00") + "Tutorial");;
+				_tutorialImage.sprite = _selectionImage.sprite = Resources.Load<Sprite>("Images/SelectionMenu/Game" + _selected.ToString("00") + "Tutorial");
 
 				_tutorial.SetActive(true);
 			}
