@@ -110,7 +110,7 @@ public class MainMenu : Menu
 	public void OnRemoveAdsButtonPressed()
 	{
 		// Buys the store item "removeads"; the button swap happens later through OnAdsRemoved.
-		Soomla.Store.StoreInventory.BuyItem("removeads");
+		Soomla.Store.StoreInventory.BuyItem(StoreAssets.REMOVE_ADS_ITEM_ID);
 	}
 	
 	public void OnOtherGamesButtonPressed()

@@ -28,7 +28,6 @@ public static class Utils
 
         //Set URI path
         AndroidJavaClass uriClass = new AndroidJavaClass("android.net.Uri");
-        AndroidJavaClass fileClass = new AndroidJavaClass("java.io.File");
         AndroidJavaObject imgFile = new AndroidJavaObject("java.io.File", path);
         AndroidJavaObject uriObject = uriClass.CallStatic<AndroidJavaObject>("fromFile", imgFile);
         bool fileExist = imgFile.Call<bool>("exists");
