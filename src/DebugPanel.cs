@@ -14,7 +14,7 @@ public class DebugPanel : MonoBehaviour {
 	{
 		Game._debugPanel = this;
 
-		DirectoryInfo _dirInfo;
+		DirectoryInfo dirInfo;
 
 		//Get the persistent data path for the current app
 		AndroidJavaClass jc = new AndroidJavaClass("com.unity3d.player.UnityPlayer");
@@ -22,11 +22,11 @@ public class DebugPanel : MonoBehaviour {
 		// Android.
 		AndroidJavaObject currentActivity = jc.GetStatic<AndroidJavaObject>("currentActivity");
 		AndroidJavaObject appInfo = currentActivity.Call<AndroidJavaObject>("getApplicationInfo");
-		_dirInfo = new DirectoryInfo(appInfo.Get<string>("dataDir"));
+		dirInfo = new DirectoryInfo(appInfo.Get<string>("dataDir"));
 
 		//Get a reference to the files in the directory
-		FileInfo[] fileInfo = _dirInfo.GetFiles();
-		DirectoryInfo[] directoryInfo = _dirInfo.GetDirectories();
+		FileInfo[] fileInfo = dirInfo.GetFiles();
+		DirectoryInfo[] directoryInfo = dirInfo.GetDirectories();
 
 		//Display the names of the files
 		_text.text = "DIRECTORIES:\n";

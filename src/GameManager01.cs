@@ -313,12 +313,12 @@ public class GameManager01 : GameManager {
 
 		// Weight goes up 1 lb per full 12 hours since the last game over, unless a bar is still
 		// active.
-		int gameDays = Mathf.FloorToInt(System.Convert.ToSingle((Utils.GetTime() - Game._saveManager._lastGame01WeightTime) / (60.0f * 60.0f * 12.0f)));
-		if(gameDays > 0)
+		int halfDays = Mathf.FloorToInt(System.Convert.ToSingle((Utils.GetTime() - Game._saveManager._lastGame01WeightTime) / (60.0f * 60.0f * 12.0f)));
+		if(halfDays > 0)
 		{
 			if(Game._saveManager._barAmount == 0) // No bar used
 			{
-				Game._saveManager._game01Weight = Mathf.Min(Game._saveManager._game01Weight + gameDays, 400); // Gain 1 lbs per 12h, max 400lbs
+				Game._saveManager._game01Weight = Mathf.Min(Game._saveManager._game01Weight + halfDays, 400); // Gain 1 lbs per 12h, max 400lbs
 			}
 		}
 
